@@ -83,6 +83,7 @@ public class TankInput : MonoBehaviour
         }
 
         //if brake button pressed
+        if (Input.GetKeyDown(KeyCode.B)) brake();
         if (pressed)
         {
             _Controller.WheelBreak = 1;
