@@ -15,7 +15,7 @@ namespace UnityEngine
         public string name
         {
             get { Component c = this as Component; return c is null ? objectName : c.gameObject.name; }
-            set { Component c = this as Component; if (c is null) objectName = value; else c.gameObject.name = value; }
+            set { objectName = value; }
         }
 
         /// <summary>
@@ -51,21 +51,17 @@ namespace UnityEngine
         /// </summary>
         static T Clone<T>(T original, Action<Transform> place) where T : Object
         {
-            Component component = original as Component;
-            GameObject source = component is null ? original as GameObject : component.gameObject;
+            GameObject source = original as GameObject ?? (original as Component).gameObject;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             bool loading = Engine.loading;
             Engine.loading = true;
             GameObject copy = CopyTree(source, null, map);
             copy.name = source.name + "(Clone)";
-            foreach (KeyValuePair<Object, Object> pair in map)
+            foreach (Component c in map.Keys.OfType<Component>())
             {
-                if (pair.Key is Component)
-                {
-                    CopyFields(pair.Key, pair.Value, map);
-                }
+                CopyFields(c, map[c], map);
             }
-            if (place != null) place(copy.transform);
+            place?.Invoke(copy.transform);
             Engine.loading = loading;
             Engine.Wake(copy);
             return (T)map[original];
@@ -113,21 +109,21 @@ namespace UnityEngine
         static object CopyValue(object value, Dictionary<Object, Object> map)
         {
             Object o = value as Object;
+            IList list = value as IList;
             if (!(o is null))
             {
                 return map.TryGetValue(o, out Object copy) ? copy : o;
             }
-            if (value is IList list && value.GetType().IsGenericType || value is Array)
+            if (list != null)
             {
-                IList copy = value is Array a ? Array.CreateInstance(a.GetType().GetElementType(), a.Length) : (IList)Activator.CreateInstance(value.GetType());
-                for (int i = 0; i < ((IList)value).Count; i++)
+                IList copy = value is Array ? (IList)((Array)value).Clone() : (IList)Activator.CreateInstance(value.GetType(), value);
+                for (int i = 0; i < copy.Count; i++)
                 {
-                    object item = CopyValue(((IList)value)[i], map);
-                    if (copy is Array) copy[i] = item; else copy.Add(item);
+                    copy[i] = CopyValue(list[i], map);
                 }
                 return copy;
             }
-            if (value != null && value.GetType().IsDefined(typeof(SerializableAttribute)) && value.GetType().IsClass)
+            if (value != null && value.GetType().IsClass && !(value is string) && value.GetType().IsDefined(typeof(SerializableAttribute)))
             {
                 object copy = Activator.CreateInstance(value.GetType());
                 CopyFields(value, copy, map);

@@ -36,14 +36,7 @@ namespace UnityEngine
             int axis = -1;
             for (int i = 0; i < 3; i++)
             {
-                float oi = i == 0 ? o.x : i == 1 ? o.y : o.z, di = i == 0 ? d.x : i == 1 ? d.y : d.z;
-                float half = (i == 0 ? size.x : i == 1 ? size.y : size.z) / 2f;
-                if (Math.Abs(di) < 1e-9f)
-                {
-                    if (Math.Abs(oi) > half) return false;
-                    continue;
-                }
-                float t1 = (-half - oi) / di, t2 = (half - oi) / di;
+                float half = size[i] / 2f, t1 = (-half - o[i]) / d[i], t2 = (half - o[i]) / d[i];
                 if (Math.Min(t1, t2) > near)
                 {
                     near = Math.Min(t1, t2);

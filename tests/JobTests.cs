@@ -96,11 +96,14 @@ public class JobTests
         Assert.Equal(1.5f, tank.Vertical);
         Assert.Equal(0.7f, tank.Horizontal);
         Assert.False(tank.canRotateOnTheSpot);
-        Play("axis Vertical -0.1", "frames 1");
-        Assert.Equal(-1.1f, tank.Vertical, 5);
+        Play("axis Vertical -0.19", "axis Horizontal -1", "frames 1");
+        Assert.Equal(-1.19f, tank.Vertical, 5);
+        Assert.Equal(-0.7f, tank.Horizontal);
         Assert.True(tank.canRotateOnTheSpot);
-        Assert.Contains("engine sound off", Play("axis Vertical 0", "axis Horizontal -0.5", "frames 1"));
-        Assert.Equal(-0.5f, tank.Horizontal);
+        Play("axis Vertical 0.2", "frames 1");
+        Assert.False(tank.canRotateOnTheSpot);
+        Assert.Contains("engine sound off", Play("axis Vertical 0", "axis Horizontal 0.99", "frames 1"));
+        Assert.False(tank.canRotateOnTheSpot);
 
         Play("key B 1", "frames 1", "key B 0");
         Assert.Equal(1f, tank.WheelBreak);
@@ -168,6 +171,8 @@ public class JobTests
         Assert.Equal(7f, enemy.health);
         Play("send Gun ceaseFire", "frames 20");
         Assert.Equal(7f, enemy.health);
+        Play("send Gun fire", "frames 20");
+        Assert.True(enemy == null);
     }
 
     [Fact]
@@ -250,6 +255,10 @@ public class JobTests
         Assert.Contains("Complete Panel", Play("frames 2"));
         Assert.Equal(taken + 1, PlayerPrefs.GetInt("Tutorial Taken"));
         Play("send Tutorial startMission");
+        Assert.Equal("Level1", SceneManager.loaded);
+        SceneManager.loaded = null;
+        Play("send Tutorial skip");
+        Assert.Equal(taken + 2, PlayerPrefs.GetInt("Tutorial Taken"));
         Assert.Equal("Level1", SceneManager.loaded);
     }
 }

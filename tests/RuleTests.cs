@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 using static JobTests;
 
@@ -21,20 +20,6 @@ public class RuleTests
         Play("frames 1", "send Tutorial StartTutorial", "axis Vertical " + vertical, "axis Horizontal " + horizontal, "frames 3");
         Assert.Equal(right, Find<WheelJoint>("Right Wheel").WheelRigidbody.GetComponent<HingeJoint>().axis.x);
         Assert.Equal(left, Find<WheelJoint>("Drive Wheel").WheelRigidbody.GetComponent<HingeJoint>().axis.x);
-    }
-
-    [Fact]
-    public void RotateOnTheSpotOnlyAtFullSideInputNearZeroVertical()
-    {
-        Program.Load("Tutorial", false);
-        TankController tank = Object.FindObjectOfType<TankController>();
-        Play("axis Horizontal -1", "axis Vertical 0.2", "frames 1");
-        Assert.False(tank.canRotateOnTheSpot);
-        Assert.Equal(-0.7f, tank.Horizontal);
-        Play("axis Vertical 0.19", "frames 1");
-        Assert.True(tank.canRotateOnTheSpot);
-        Play("axis Horizontal 0.99", "frames 1");
-        Assert.False(tank.canRotateOnTheSpot);
     }
 
     [Fact]
@@ -78,15 +63,5 @@ public class RuleTests
         Assert.Equal(0, ObjectiveTextPrint.objectiveNum);
         Assert.Contains("objective: Destroy the enemy tank", Play("send Tutorial reached", "frames 3"));
         Assert.Contains("Complete Panel", Play("frames 100"));
-    }
-
-    [Fact]
-    public void SkipCountsTheTutorialTakenAndLoadsTheLevel()
-    {
-        Program.Load("Tutorial", false);
-        int taken = PlayerPrefs.GetInt("Tutorial Taken");
-        Play("frames 1", "send Tutorial skip");
-        Assert.Equal(taken + 1, PlayerPrefs.GetInt("Tutorial Taken"));
-        Assert.Equal("Level1", SceneManager.loaded);
     }
 }
