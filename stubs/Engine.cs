@@ -14,8 +14,7 @@ namespace UnityEngine
         internal static double now;
         public static float timeScale = 1f;
         public const float fixedDeltaTime = 0.02f;
-        public static float unscaledDeltaTime { get { return 0.02f; } }
-        public static float deltaTime { get { return unscaledDeltaTime * timeScale; } }
+        public static float deltaTime { get { return 0.02f * timeScale; } }
         public static float time { get { return (float)now; } }
     }
 
@@ -123,9 +122,9 @@ namespace UnityEngine
             return b.onEnabled && b.gameObject.activeInHierarchy;
         }
 
-        static void Call(string message, IEnumerable<Behaviour> scripts)
+        static void Call(string message, List<Behaviour> scripts)
         {
-            foreach (Behaviour b in scripts.ToArray())
+            foreach (Behaviour b in scripts)
             {
                 if (Live(b) && b.started) Send(b, message);
             }

@@ -171,6 +171,7 @@ public class JobTests
         Assert.Equal(7f, enemy.health);
         Play("send Gun ceaseFire", "frames 20");
         Assert.Equal(7f, enemy.health);
+        Assert.Null(GameObject.Find("Muzzle"));
         Play("send Gun fire", "frames 20");
         Assert.True(enemy == null);
     }
