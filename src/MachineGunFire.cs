@@ -40,6 +40,8 @@ public class MachineGunFire : MonoBehaviour
     /// </summary>
     public LayerMask myLayerMask;
     bool play;
+    //set by each shot that hits, so Update counts that hit once
+    bool newHit;
 
     AudioSource source;
 
@@ -57,17 +59,15 @@ public class MachineGunFire : MonoBehaviour
         missilePower = false;
 
         play = false;
-        // Update keeps counting frames while the last stored hit is a Box. At one count per frame,
-        // 20 counts can pass in well under a second, even after firing stops, before the crate
-        // breaks.
         source = GetComponent<AudioSource>();
     }
 	
 	//Called once per frame
 	void Update () {
         //if a effect hits
-        if (hit.collider !=null)
+        if (hit.collider !=null && newHit)
         {
+            newHit = false;
             //if the object is a box
             if (hit.collider.tag.Equals("Box"))
             {
@@ -180,6 +180,7 @@ public class MachineGunFire : MonoBehaviour
                 //create a ray from the camera
                 if (Physics.Raycast(mainCam.GetComponent<Camera>().ViewportPointToRay(new Vector3(0.5f, 0.5f, 0)), out hit, Mathf.Infinity, myLayerMask))
                 {
+                    newHit = true;
                     //if an explosion effect is set
                     if (explosion != null)
                     {

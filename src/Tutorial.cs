@@ -155,6 +155,7 @@ public class Tutorial : MonoBehaviour
     {
         taken++;
         PlayerPrefs.SetInt("Tutorial Taken", taken);
+        Time.timeScale = 1;
         SceneManager.LoadScene("Level1");
     }
 }

@@ -157,7 +157,7 @@ public class JobTests
         Assert.True(GameObject.Find("Muzzle").activeSelf);
         Assert.True(sound.isPlaying);
         Assert.Equal("fire", sound.clip.name);
-        Play("frames 19");
+        Play("send Gun ceaseFire", "frames 40", "send Gun fire", "frames 90");
         Assert.True(crate != null);
         Assert.Equal(1, GameController.boxes);
         Play("frames 1");
@@ -165,6 +165,7 @@ public class JobTests
         Assert.Equal(new Vector3(0, 2.5f, 14), GameObject.Find("Broken Crate(Clone)").transform.position);
         Assert.NotNull(GameObject.Find("Explosion(Clone)"));
         Assert.Equal(0, GameController.boxes);
+        Play("frames 4");
         Assert.Equal(9f, enemy.health);
         Find<RunningOut>("Gun").have = true;
         Play("frames 5");
@@ -258,7 +259,9 @@ public class JobTests
         Play("send Tutorial startMission");
         Assert.Equal("Level1", SceneManager.loaded);
         SceneManager.loaded = null;
-        Play("send Tutorial skip");
+        Program.Load("Tutorial", false);
+        Play("frames 1", "send Tutorial skip");
+        Assert.Equal(1f, Time.timeScale);
         Assert.Equal(taken + 2, PlayerPrefs.GetInt("Tutorial Taken"));
         Assert.Equal("Level1", SceneManager.loaded);
     }
