@@ -83,7 +83,10 @@ public class TankInput : MonoBehaviour
         }
 
         //if brake button pressed
-        if (Input.GetKeyDown(KeyCode.B)) brake();
+        if (Input.GetKeyDown(KeyCode.B))
+        {
+            brake();
+        }
         if (pressed)
         {
             _Controller.WheelBreak = 1;
