@@ -28,7 +28,7 @@ public class WheelJoint : MonoBehaviour
     private float oldMotorForce;
     private float factor = 1f;
     private float wheelLocalPositionX;
-    private float TrackPointsLPX;
+    private float trackPointsLocalPositionX;
     private float damper;
     private float wheelBreak;
     private float vertical;
@@ -63,7 +63,7 @@ public class WheelJoint : MonoBehaviour
         }
         // Local X is cached so that later repositioning only follows the physics wheel in Y and Z.
         wheelLocalPositionX = Wheel.localPosition.x;
-        TrackPointsLPX = TrackPoints.localPosition.x;
+        trackPointsLocalPositionX = TrackPoints.localPosition.x;
         // Invisible lower wheels lose their visual children and spring. After this, Wheel and
         // Spring are only touched when Invisible is false.
         if (!Upper && Invisible)
@@ -284,13 +284,13 @@ public class WheelJoint : MonoBehaviour
                 Wheel.localPosition = new Vector3(wheelLocalPositionX, localPosition.y, localPosition.z);
                 Spring.LookAt(Wheel.position, -transform.forward);
             }
-            TrackPoints.localPosition = new Vector3(TrackPointsLPX, localPosition.y, localPosition.z);
+            TrackPoints.localPosition = new Vector3(trackPointsLocalPositionX, localPosition.y, localPosition.z);
         }
         if (!Invisible)
         {
-            // 57.29578 converts radians per second to degrees. The drive wheel's angular velocity
+            // Rad2Deg converts radians per second to degrees. The drive wheel's angular velocity
             // is projected on this wheel's right axis and scaled by factor.
-            Wheel.Rotate(Vector3.right, 57.29578f * Vector3.Dot(factor * _tracksController.MotorAngularVelocity, transform.right) * Time.fixedDeltaTime);
+            Wheel.Rotate(Vector3.right, Mathf.Rad2Deg * Vector3.Dot(factor * _tracksController.MotorAngularVelocity, transform.right) * Time.fixedDeltaTime);
         }
     }
 
