@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class GameGUI : MonoBehaviour
 {
-    private string s;
+    private string controlsHelp;
     public Transform PivotPoint;
     public TankController[] Tanks;
     private TankController tank;
@@ -29,7 +29,7 @@ public class GameGUI : MonoBehaviour
         }
         // Quality is forced to level index 1, with expensive changes applied.
         QualitySettings.SetQualityLevel(1, true);
-        s = "\n\n  W,S,A,D - control, \n  B - Break, \n  Space Down - stop camera control ,\n  MouseOrbit - run camera control,\n  Mouse ScrollWheel - camera zoom. \n ";
+        controlsHelp = "\n\n  W,S,A,D - control, \n  B - Break, \n  Space Down - stop camera control ,\n  MouseOrbit - run camera control,\n  Mouse ScrollWheel - camera zoom. \n ";
     }
     
     /// <summary>
@@ -64,7 +64,7 @@ public class GameGUI : MonoBehaviour
                 Destroy(tank.gameObject);
             }
             curentNumber = number;
-            tank = Instantiate(Tanks[number], PivotPoint.position, PivotPoint.rotation) as TankController;
+            tank = Instantiate(Tanks[number], PivotPoint.position, PivotPoint.rotation);
             // The camera orbit is pointed at the new tank's Center.
             GetComponent<MouseOrbit>().target = tank.Center;
             
@@ -72,7 +72,7 @@ public class GameGUI : MonoBehaviour
         }
 
         GUI.Box(new Rect(Screen.width - 310, 20, 320f, 180f), "Tank Track Simulator");                                                                                                                  //info about tank
-        GUI.Label(new Rect(Screen.width - 310, 40, 300f, 140f), "  G-mail: developer@example.com \n " + s);
+        GUI.Label(new Rect(Screen.width - 310, 40, 300f, 140f), "  G-mail: developer@example.com \n " + controlsHelp);
         if (tank)
         {
             // The toggle is pushed every OnGUI call, so a newly spawned tank also gets the current
