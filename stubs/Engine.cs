@@ -14,7 +14,7 @@ namespace UnityEngine
         internal static double now;
         public static float timeScale = 1f;
         public const float fixedDeltaTime = 0.02f;
-        public static float deltaTime { get { return 0.02f * timeScale; } }
+        public static float deltaTime { get { return fixedDeltaTime * timeScale; } }
         public static float time { get { return (float)now; } }
     }
 

@@ -135,6 +135,7 @@ namespace UnityEngine
         public static void Destroy(Object o)
         {
             GameObject g = o as GameObject;
+            o.destroyed = true;
             if (g is null)
             {
                 ((Component)o).gameObject.components.Remove((Component)o);
@@ -146,11 +147,9 @@ namespace UnityEngine
                     Destroy(child.gameObject);
                 }
                 g.components.ForEach(c => c.destroyed = true);
-                g.destroyed = true;
                 g.transform.parent = null;
                 GameObject.all.Remove(g);
             }
-            o.destroyed = true;
         }
     }
 
